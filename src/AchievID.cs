@@ -1,0 +1,28 @@
+public enum AchievID
+{
+	FiveGames,
+	TenGames,
+	TwentyGames,
+	FiftyGames,
+	HundredGames,
+	Meters1500,
+	Meters3000,
+	Meters5000,
+	Meters10000,
+	Meters20000,
+	Meters50000,
+	DontMove,
+	ColdBlood,
+	Lefty,
+	LeftyStubbornSwimmer,
+	Righty,
+	RightyStubbornSwimmer,
+	PreciseSwimmer,
+	SynchronicSwimmer,
+	PerfectSwimmer,
+	ProSwimmer,
+	EperiencedSwimmer,
+	ExtremeSwimmer,
+	ReachToTheEdgeOfUniverse,
+	LAST_ACHIEV
+}

@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Game-facing layer over GPSAndroid. It maps enums to service ID strings. Report calls are
+/// dropped, not queued, when the player is not connected.
+/// </summary>
+public static class GameServices
+{
+    static bool initialized = false;
+    public static string defaultShareMessage = string.Empty;
+    public static string defaultShareUrl = string.Empty;
+
+    public static event Action PlayerAuthdEvent;
+
+    /// <summary>
+    /// Every AchievID that gets reported needs an entry here, or the lookup throws
+    /// KeyNotFoundException.
+    /// </summary>
+    static readonly Dictionary<AchievID, string> achievIDMap = new Dictionary<AchievID, string>()
+    {
+     {AchievID.FiveGames, "YOUR_ACHIEVEMENT_ID_FIVE_GAMES"},
+     {AchievID.TenGames, "YOUR_ACHIEVEMENT_ID_TEN_GAMES"},    
+	 {AchievID.TwentyGames, "YOUR_ACHIEVEMENT_ID_TWENTY_GAMES"}, 
+	 {AchievID.FiftyGames, "YOUR_ACHIEVEMENT_ID_FIFTY_GAMES"},
+	 {AchievID.HundredGames, "YOUR_ACHIEVEMENT_ID_HUNDRED_GAMES"}, 
+	 {AchievID.Meters1500, "YOUR_ACHIEVEMENT_ID_METERS_1500"}, 
+	 {AchievID.Meters3000, "YOUR_ACHIEVEMENT_ID_METERS_3000"}, 
+	 {AchievID.Meters5000, "YOUR_ACHIEVEMENT_ID_METERS_5000"}, 
+	 {AchievID.Meters10000, "YOUR_ACHIEVEMENT_ID_METERS_10000"}, 
+	 {AchievID.Meters20000, "YOUR_ACHIEVEMENT_ID_METERS_20000"}, 
+	 {AchievID.Meters50000, "YOUR_ACHIEVEMENT_ID_METERS_50000"}, 
+	 {AchievID.DontMove, "YOUR_ACHIEVEMENT_ID_DONT_MOVE"}, 
+	 {AchievID.ColdBlood, "YOUR_ACHIEVEMENT_ID_COLD_BLOOD"}, 
+	 {AchievID.Lefty, "YOUR_ACHIEVEMENT_ID_LEFTY"}, 
+	 {AchievID.LeftyStubbornSwimmer, "YOUR_ACHIEVEMENT_ID_LEFTY_STUBBORN_SWIMMER"}, 
+	 {AchievID.Righty, "YOUR_ACHIEVEMENT_ID_RIGHTY"}, 
+	 {AchievID.RightyStubbornSwimmer, "YOUR_ACHIEVEMENT_ID_RIGHTY_STUBBORN_SWIMMER"}, 
+	 {AchievID.PreciseSwimmer, "YOUR_ACHIEVEMENT_ID_PRECISE_SWIMMER"}, 
+	 {AchievID.SynchronicSwimmer, "YOUR_ACHIEVEMENT_ID_SYNCHRONIC_SWIMMER"}, 
+	 {AchievID.PerfectSwimmer, "YOUR_ACHIEVEMENT_ID_PERFECT_SWIMMER"}, 
+	 {AchievID.ProSwimmer, "YOUR_ACHIEVEMENT_ID_PRO_SWIMMER"}, 
+	 {AchievID.EperiencedSwimmer, "YOUR_ACHIEVEMENT_ID_EXPERIENCED_SWIMMER"}, 
+	 {AchievID.ExtremeSwimmer, "YOUR_ACHIEVEMENT_ID_EXTREME_SWIMMER"}, 
+	 {AchievID.ReachToTheEdgeOfUniverse, "YOUR_ACHIEVEMENT_ID_EDGE_OF_UNIVERSE"}};
+
+    static readonly Dictionary<LeaderboardID, string> leaderboardIDMap = new Dictionary<LeaderboardID, string>()
+    {
+        {LeaderboardID.leaderboard_id, "YOUR_LEADERBOARD_ID"}
+    };
+	
+	/// <summary>
+	/// The initialized flag keeps the handlers from being attached twice. Without it, each sign-in
+	/// would run PlayerAuthenticated several times.
+	/// </summary>
+	public static void Init()
+    {
+        if (!initialized)
+        {
+            ListenForEvents();
+			
+            GPSAndroid.Init();
+						
+            initialized = true;
+        }
+    }
+
+    public static void AuthenticatePlayer()
+    {      
+        GPSAndroid.SignIn();
+    }
+
+    /// <summary>
+    /// "Authenticated" here means the plugin reports a connection, not just a signed-in state.
+    /// </summary>
+    public static bool IsPlayerAuthenticated()
+    {
+        return GPSAndroid.IsConnected();
+    }
+	
+	public static string PlayerName()
+    {
+		return GPSAndroid.PlayerName();
+	}
+
+    public static void LogOut()
+    {
+        GPSAndroid.SignOut();
+    }
+
+    /// <summary>
+    /// Returns false without opening any UI when not connected, so callers can react to that.
+    /// </summary>
+    public static bool ShowLeaderboards()
+    {
+        if (!IsPlayerAuthenticated())
+        {
+            return false;
+        }
+
+        GPSAndroid.ShowLeaderboards();
+
+        return true;
+    }
+
+    public static bool ShowAchievements()
+    {	
+        if (!IsPlayerAuthenticated())
+        {
+            return false;
+        }
+        
+        GPSAndroid.ShowAchievs();
+
+        return true;
+    }
+
+    public static void ReportAchiev(AchievID achievID)
+    {
+        if (IsPlayerAuthenticated())
+        {
+            GPSAndroid.ReportAchiev(achievIDMap[achievID]);
+        }
+    }
+
+    public static void IncrementAchiev(AchievID achievID, int numSteps)
+    {
+        if (IsPlayerAuthenticated())
+        {
+            GPSAndroid.IncrementtAchiev(achievIDMap[achievID], numSteps);
+        }
+    }
+
+    public static void ReportScore(int score)
+    {
+        if (IsPlayerAuthenticated())
+        {
+            GPSAndroid.ReportScore(leaderboardIDMap[LeaderboardID.leaderboard_id], ProcessScore((int)score));
+        }
+    }
+
+    public static void LoadAchievementsData()
+    {
+        GPSAndroid.LoadAchievementData();
+    }
+
+    /// <summary>
+    /// Only widens the int to the long the plugin expects; the value is unchanged.
+    /// </summary>
+    static long ProcessScore(int preScore)
+    {
+        return ((long)preScore);
+    }
+
+    /// <summary>
+    /// Both defaults start empty unless assigned.
+    /// </summary>
+    public static void Share()
+    {
+        Share(defaultShareMessage, defaultShareUrl);
+    }
+
+    public static void Share(string initialMessage)
+    {
+        Share(initialMessage, defaultShareUrl);
+    }
+
+    public static void Share(string initialMessage, string url)
+    {
+       GPSAndroid.Share(initialMessage, url);
+    }
+
+    static void ScoreReported(string message)
+    {
+    }
+
+    static void ScoreReportFailed(string reason)
+    {
+    }
+
+    static void AchievReported(string message)
+    {
+    }
+
+    static void AchievReportFailed(string reason)
+    {
+    }
+
+    /// <summary>
+    /// Loads achievement data on every successful sign-in, before PlayerAuthdEvent is raised.
+    /// </summary>
+    static void PlayerAuthenticated()
+    {
+        LoadAchievementsData();
+
+        if (PlayerAuthdEvent != null)
+        {
+            PlayerAuthdEvent();
+        }
+    }
+
+    static void PlayerAuthFailed(string reason)
+    {
+    }
+
+    /// <summary>
+    /// Only sign-in success and sign-in failure are handled here; sign-out is not.
+    /// </summary>
+    static void ListenForEvents()
+    {
+        GPSCallback.SignedInEvent += PlayerAuthenticated;
+        GPSCallback.SignInErrorEvent += PlayerAuthFailed;
+    }
+	
+}

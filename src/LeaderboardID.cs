@@ -1,0 +1,4 @@
+public enum LeaderboardID
+{
+	leaderboard_id
+}
