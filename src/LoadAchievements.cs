@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 
 /// <summary>
 /// Merges achievement data fetched from the online service into Achievements.ach and PlayerPrefs.
