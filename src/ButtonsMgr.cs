@@ -45,8 +45,10 @@ public class ButtonsMgr : MonoBehaviour
 
     void OnEnable()
     {
-        // Subscribed only while enabled, so a hidden button does not post after a login.
-        TwitterManager.loginSucceededEvent += loginSucceeded;
+        // Subscribed only while enabled, so a hidden button does not post after a login. Only the
+        // twitter button posts, once per login.
+        if (action == "twitter")
+            TwitterManager.loginSucceededEvent += loginSucceeded;
     }
 
     void OnDisable()

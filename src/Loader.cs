@@ -25,6 +25,8 @@ public class Loader : MonoBehaviour
 
 		Notifications.Set ();
 
+		GameServices.Init();
+
 		// Session and previous scores reset at each launch, so their track lines only reflect this
 		// launch.
 		PlayerPrefs.SetInt("SessionsScore", 0);
