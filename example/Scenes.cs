@@ -75,7 +75,6 @@ public static class Scenes
     static ButtonsMgr Button(string action, Transform parent, SoundManager sm, GameObject popup = null)
     {
         GameObject go = Make(action, parent);
-        go.AddComponent<BoxCollider2D>();
         ButtonsMgr button = go.AddComponent<ButtonsMgr>();
         button.action = action;
         button.SM = sm;
@@ -188,6 +187,12 @@ public static class Scenes
         DeathPointsManager deathPoints = Part<DeathPointsManager>("DeathPointsManager", null);
         deathPoints.deathPoint = Prefab(Make("DeathPoint", null));
 
+        // The quit popup reads Escape before the windows that close on it, so it sees them open.
+        QuitPopup quit = Part<QuitPopup>("QuitPopup", null);
+        quit.popup = Make("QuitWindow", quit.transform, 0, 0, false);
+        Button("exit", quit.popup.transform, sound);
+        Button("quitPopup", quit.popup.transform, sound, quit.popup);
+
         UI ui = Part<UI>("UI", null);
         ui.startText = Text("StartText", ui.transform, "TOUCH THE COW").gameObject;
         ui.pausePopup = Make("PauseWindow", ui.transform, 0, 0, false);
@@ -209,13 +214,8 @@ public static class Scenes
         mute.sound = Make("SoundOn", mute.transform);
         mute.noSound = Make("SoundOff", mute.transform);
 
-        ui.achievementsWindow = BuildAchievementsWindow(sound);
+        ui.achievementsWindow = BuildAchievementsWindow(ui, sound);
         Fill(ui);
-
-        QuitPopup quit = Part<QuitPopup>("QuitPopup", null);
-        quit.popup = Make("QuitWindow", quit.transform, 0, 0, false);
-        Button("exit", quit.popup.transform, sound);
-        Button("quitPopup", quit.popup.transform, sound, quit.popup);
 
         NoInternetPopup offline = Part<NoInternetPopup>("NoInternetPopup", null);
         noInternet.transform.parent = offline.transform;
@@ -242,11 +242,10 @@ public static class Scenes
         shop.nonConsumableItems = new List<string> { NoAdsProduct };
     }
 
-    static GameObject BuildAchievementsWindow(SoundManager sound)
+    static GameObject BuildAchievementsWindow(UI ui, SoundManager sound)
     {
-        GameObject window = Make("AchievementsWindow", null, 0, 0, false);
+        GameObject window = Make("AchievementsWindow", ui.transform, 0, 0, false);
         Swipe swipe = Part<Swipe>("AchievementsPanel", window.transform);
-        swipe.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(10, 60);
         swipe.achievementsPopup = window;
         Transform panel = swipe.transform;
         float y = 0;
@@ -347,7 +346,7 @@ public static class Scenes
         UIFloatingElement corner = Part<UIFloatingElement>("ScoreCorner", null, 3, 7);
         corner.side = UIFloatingElement.UIFloatSide.Right;
         corner.type = UIFloatingElement.UIFloatType.Relative;
-        Part<RestartBtn>("RestartBtn", null, -4, 7).gameObject.AddComponent<BoxCollider2D>();
+        Part<RestartBtn>("RestartBtn", null, -4, 7);
         GameObject fps = Make("HUDFPS", null, -4, 7.5f);
         fps.AddComponent<GUIText>();
         fps.AddComponent<HUDFPS>();

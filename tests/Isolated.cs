@@ -78,6 +78,36 @@ public static class Play
         }
     }
 
+    /// <summary>
+    /// Past the loading screen, with the cow touched.
+    /// </summary>
+    public static void StartRun(int seed = 1)
+    {
+        Launch(seed);
+        Do("wait 8", "touch Cow");
+    }
+
+    /// <summary>
+    /// Lifts the finger and waits out the countdown, the fall and the reload of Main.
+    /// </summary>
+    public static void EndRun()
+    {
+        Do("release", "wait 10");
+    }
+
+    /// <summary>
+    /// The lowest part of a trap in the column that can hit the cow.
+    /// </summary>
+    public static GameObject TrapPart()
+    {
+        return EngineHost.ActiveObjects().Where(go => go.GetComponent<BoxCollider2D>() != null && go.transform.root.name == "StartPoint").OrderBy(go => go.transform.position.y).First();
+    }
+
+    public static int Sent(string eventName, string data = "")
+    {
+        return UnityEngine.Cloud.Analytics.UnityAnalytics.sent.Count(e => e.name == eventName && e.data.Contains(data));
+    }
+
     public static GameObject Find(string name)
     {
         GameObject go = GameObject.Find(name);

@@ -313,6 +313,10 @@ namespace UnityEngine
 
         internal static void SetActive(GameObject go, bool value)
         {
+            if (go.destroyed)
+            {
+                throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+            }
             if (go.active == value)
             {
                 return;

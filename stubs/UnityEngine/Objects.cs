@@ -187,7 +187,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component
+    public class Transform : Component, IEnumerable
     {
         Vector3 localPos = Vector3.zero;
         Quaternion localRot = Quaternion.identity;
@@ -228,6 +228,14 @@ namespace UnityEngine
         public Vector3 lossyScale
         {
             get { return ReferenceEquals(parentTr, null) ? localScl : Vector3.Scale(parentTr.lossyScale, localScl); }
+        }
+
+        /// <summary>
+        /// The children, as foreach over a Transform gives them in Unity.
+        /// </summary>
+        public IEnumerator GetEnumerator()
+        {
+            return children.ToArray().GetEnumerator();
         }
 
         public Vector3 right { get { return rotation * Vector3.right; } }

@@ -172,15 +172,11 @@ namespace UnityEngine
 
         public AndroidJavaClass(string className)
         {
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            type = typeof(AndroidJavaClass).Assembly.GetType(className);
+            if (type == null)
             {
-                type = assembly.GetType(className);
-                if (type != null)
-                {
-                    return;
-                }
+                Debug.LogError("AndroidJavaClass: no class " + className);
             }
-            Debug.LogError("AndroidJavaClass: no class " + className);
         }
 
         public void CallStatic(string methodName, params object[] args)
