@@ -255,4 +255,307 @@ public class JobTests
             Play.NoErrors();
         });
     }
+
+    [Fact]
+    public void GameServicesSignInReportAndMergeBackOnSignIn()
+    {
+        Isolated.Run(() =>
+        {
+            Play.StartRun();
+            Assert.True(GameServices.IsPlayerAuthenticated());
+            Play.Do("move -5 0", "wait 5", "move 0 0", "wait 0.1");
+            Assert.True(com.syrivex.and.gps.UnityPlugin.achievements["ACHIEVEMENT_ID_LEFTY"].unlocked);
+            Achievements.ach.DieOn(300);
+            Play.EndRun();
+            Play.Do("tap ranking");
+            Assert.True(Play.Logged("[GPS] show leaderboards"));
+
+            GameServices.LogOut();
+            PlayerPrefs.DeleteAll();
+            Achievements.ach.DieOn(300);
+            Play.Do("touch Cow");
+            Play.EndRun();
+            Assert.False(Achievements.ach.onTheEdgeL[0]);
+            int progress = Achievements.ach.progress;
+            Play.Do("tap ranking");
+            Assert.True(Achievements.ach.onTheEdgeL[0]);
+            Assert.Equal(1, PlayerPrefs.GetInt("onTheEdgeL0"));
+            // Lefty and DontMove, earned in the first run, come back once each.
+            Assert.Equal(progress + 2, Achievements.ach.progress);
+            Assert.Equal(2, com.syrivex.and.gps.UnityPlugin.achievements["ACHIEVEMENT_ID_PRO_SWIMMER"].steps);
+            GameServices.LogOut();
+            Play.Do("tap ranking");
+            Assert.Equal(progress + 2, Achievements.ach.progress);
+
+            Play.Find("GPSCallback").SendMessage("PlusOneClicked");
+            Assert.Equal(1, PlayerPrefs.GetInt("plusOneState"));
+            GPSAndroid.ShowPlusOne();
+            Assert.True(Play.Logged("[GPS] show +1 button"));
+            GameServices.Share("Dive with me");
+            Assert.True(Play.Logged("[GPS] share \"Dive with me\""));
+            Play.NoErrors();
+        });
+    }
+
+    [Fact]
+    public void TwitterShareLogsInPostsByRunTypeAndThanks()
+    {
+        Isolated.Run(() =>
+        {
+            Play.Launch();
+            Play.Do("wait 8", "offline", "tap twitter");
+            Assert.True(Play.Find("NoInternetWindow").activeSelf);
+            Play.Do("tap quitPopup", "online");
+
+            TwitterCombo.failNextLogin = true;
+            Play.Do("tap twitter");
+            Assert.True(Play.Find("TwitterFailWindow").activeSelf);
+            Assert.Null(GameObject.Find("TwitterWaitingWindow"));
+            Play.Do("key escape", "wait 0.2");
+            Assert.Null(GameObject.Find("TwitterFailWindow"));
+
+            Play.Do("tap twitter");
+            Assert.Equal("Connecting: 3", Play.Find("TwitterWaitingText").GetComponent<TextMesh>().text);
+            Assert.StartsWith("Cows like extreme diving.", TwitterCombo.posts.Single());
+            Assert.True(Play.Find("TwitterThanksWindow").activeSelf);
+            Play.Do("wait 3.1", "tap quitPopup");
+
+            Play.Do("touch Cow", "move 0 0");
+            Play.EndRun();
+            Play.Do("tap twitter");
+            Assert.StartsWith("My cow just swam " + PlayerPrefs.GetInt("PreviousScore") + " meters into unexplored depths and it’s her record!", TwitterCombo.posts.Last());
+            Assert.True(Play.Find("TwitterThanksWindow").activeSelf);
+            Play.NoErrors();
+        });
+    }
+
+    [Fact]
+    public void NoAdsAnswersUnpaidAndACompletedPurchaseTurnsAdsOff()
+    {
+        Isolated.Run(() =>
+        {
+            Play.Launch();
+            Play.Do("wait 8", "offline", "tap noAds");
+            Assert.True(Play.Find("NoInternetWindow").activeSelf);
+            Play.Do("tap quitPopup", "online", "tap noAds");
+            Assert.Equal(1, Play.Sent("iap_button"));
+            Assert.True(Play.Logged("answered unpaid"));
+            Assert.False(AdController.ac.noAds);
+            Assert.Equal(0, PlayerPrefs.GetInt("NoAds"));
+
+            Unibiller.CompletePurchaseForTest(Unibiller.AllPurchasableItems[0]);
+            Assert.True(GameController.GC.noAds && AdController.ac.noAds);
+            Assert.Equal(1, PlayerPrefs.GetInt("NoAds"));
+            ButtonsMgr button = Play.Find("noAds").GetComponent<ButtonsMgr>();
+            Assert.True(button.tick.activeSelf);
+            Assert.Equal(0.3f, button.text.color.a, 3);
+            Assert.Equal(0.99, MATSDK.MATBinding.measured.Single(e => e.name == "cow_AdWords_iap_1_done_manual").revenue, 3);
+            Assert.Equal(1, Play.Sent("iap_done"));
+            Assert.Equal(1, Play.Sent("transaction"));
+            Play.Do("tap noAds");
+            Assert.Equal(1, Play.Sent("iap_button"));
+            Play.NoErrors();
+        });
+    }
+
+    [Fact]
+    public void AnInterstitialShowsAtLaunchAndOnEveryFourthGameOver()
+    {
+        Isolated.Run(() =>
+        {
+            Play.Launch();
+            Play.Do("wait 8");
+            Assert.Equal(1, EngineHost.log.Count(line => line.StartsWith("[MoPub] show")));
+            for (int run = 0; run < 4; run++)
+            {
+                Play.Do("touch Cow");
+                Play.EndRun();
+            }
+            Assert.Equal(2, EngineHost.log.Count(line => line.StartsWith("[MoPub] show")));
+            Play.NoErrors();
+        });
+    }
+
+    [Fact]
+    public void NoAdsBoughtBeforeMeansNoInterstitialAtLaunch()
+    {
+        Isolated.Run(() =>
+        {
+            PlayerPrefs.SetInt("NoAds", 1);
+            Play.Launch();
+            Play.Do("wait 8");
+            Assert.False(Play.Logged("[MoPub] show"));
+            Assert.True(Play.Find("noAds").GetComponent<ButtonsMgr>().tick.activeSelf);
+            Play.NoErrors();
+        });
+    }
+
+    [Fact]
+    public void MusicWaterLoopFadesAndTheMuteButton()
+    {
+        Isolated.Run(() =>
+        {
+            Play.StartRun();
+            SoundManager sound = SoundManager.instance;
+            Assert.True(sound.music.isPlaying);
+            Assert.Equal(0.6f, sound.music.volume);
+            Assert.Equal(1, sound.bubblesStartSound.timesPlayed);
+            Assert.InRange(sound.waterloop.volume, 0.05f, 0.15f);
+            Play.Do("wait 2");
+            Assert.True(sound.waterloop.volume >= 1);
+            Play.EndRun();
+            Assert.False(sound.waterloop.isPlaying);
+            Assert.Equal(1, sound.dieSound.timesPlayed);
+
+            Play.Do("tap sound");
+            Assert.True(sound.mute);
+            Assert.Equal(0f, sound.music.volume);
+            Assert.True(Play.Find("SoundOff").activeSelf);
+            Assert.Equal(1, PlayerPrefs.GetInt("mute"));
+            Play.Do("tap sound");
+            Assert.Equal(0.6f, sound.music.volume);
+            Assert.Equal(0, PlayerPrefs.GetInt("mute"));
+            Play.NoErrors();
+        });
+    }
+
+    [Fact]
+    public void EscapeOpensTheQuitPopupExitQuitsAndRestartReloads()
+    {
+        Isolated.Run(() =>
+        {
+            Play.Launch();
+            Play.Do("wait 8", "key escape");
+            Assert.True(QuitPopup.quitPopupActive);
+            Assert.False(GameController.GC.canMove);
+            Play.Do("tap quitPopup");
+            Assert.Null(GameObject.Find("QuitWindow"));
+            Assert.True(GameController.GC.canMove);
+            Play.Do("key escape", "key escape");
+            Assert.False(QuitPopup.quitPopupActive);
+
+            GameController gc = GameController.GC;
+            Play.Do("tap RestartBtn");
+            Assert.NotSame(gc, GameController.GC);
+            Play.Do("key escape", "tap exit");
+            Assert.True(EngineHost.quitRequested);
+            Play.NoErrors();
+        });
+    }
+
+    [Fact]
+    public void TheNoInternetPopupClosesOnEscape()
+    {
+        Isolated.Run(() =>
+        {
+            Play.Launch();
+            Play.Do("wait 8", "offline", "tap twitter", "key escape");
+            Assert.Null(GameObject.Find("QuitWindow"));
+            Play.Do("wait 0.2");
+            Assert.Null(GameObject.Find("NoInternetWindow"));
+            Assert.True(GameController.GC.canMove);
+            Play.NoErrors();
+        });
+    }
+
+    [Fact]
+    public void AnalyticsCountSessionsAndRuns()
+    {
+        Isolated.Run(() =>
+        {
+            PlayerPrefs.SetInt("SessionCount", 2);
+            Play.StartRun();
+            Assert.Equal(3, PlayerPrefs.GetInt("SessionCount"));
+            Assert.Equal(1, Play.Sent("session_start", "session_number=session_3"));
+            Assert.Equal(0, Play.Sent("session_start", "start_session"));
+            Assert.Equal(1, Play.Sent("gameplay_start", "gameplay_start_1"));
+            Play.EndRun();
+            Assert.Equal(1, Play.Sent("gameplay_end", "meters_dived=dead_0"));
+            Assert.Equal(1, Play.Sent("gameplay_end", "Player=Player_0_100"));
+            Play.Do("touch Cow");
+            Assert.Equal(1, Play.Sent("gameplay_start", "gameplay_start_2"));
+            Play.NoErrors();
+        });
+    }
+
+    [Fact]
+    public void InstallTrackingMeasuresLaunchAndAHundredMetres()
+    {
+        Isolated.Run(() =>
+        {
+            Play.StartRun();
+            Assert.Equal(new[] { "session", "launch" }, MATSDK.MATBinding.measured.Select(e => e.name));
+            Assert.True(Play.Logged("[MAT] init advertiser example-advertiser"));
+            GameController.GC.godmode = true;
+            GameController.GC.speed = 40;
+            Play.Do("move 0 4", "wait 1.5");
+            Play.EndRun();
+            Assert.True(PlayerPrefs.GetInt("BestScore") > 100);
+            Assert.Equal("cow_AdWords_100m", MATSDK.MATBinding.measured.Last().name);
+            Play.NoErrors();
+        });
+    }
+
+    [Fact]
+    public void TheStorePageOpensOnceWhenTheRatingCountRunsOut()
+    {
+        Isolated.Run(() =>
+        {
+            Play.Launch();
+            Play.Do("wait 8");
+            for (int run = 0; run < 3; run++)
+            {
+                Play.Do("touch Cow");
+                Play.EndRun();
+            }
+            Assert.False(Play.Logged("[Application] OpenURL"));
+            for (int run = 0; run < 2; run++)
+            {
+                Play.Do("touch Cow");
+                Play.EndRun();
+            }
+            Assert.Equal(1, EngineHost.log.Count(line => line == "[Application] OpenURL http://link.example/get"));
+            Play.NoErrors();
+        });
+    }
+
+    [Fact]
+    public void TheFpsCounterAndTheGodModeToggle()
+    {
+        Isolated.Run(() =>
+        {
+            Play.StartRun();
+            GUIText fps = Play.Find("HUDFPS").GetComponent<GUIText>();
+            Assert.Equal("50.00 FPS", fps.text);
+            Assert.Equal(Color.green.g, fps.material.color.g);
+            Play.Do("gui God Mode");
+            Assert.False(GameController.GC.godmode);
+            Play.Do("gui Ok");
+            Assert.True(GameController.GC.godmode);
+            Vector3 trap = Play.TrapPart().transform.position;
+            Play.Do("move " + trap.x + " " + trap.y, "wait 0.1");
+            Assert.True(GameController.GC.canMove);
+            Assert.Equal(string.Empty, GameController.GC.killedByStr);
+            Play.NoErrors();
+        });
+    }
+
+    [Fact]
+    public void LayoutHelpersFloatRingsAndRenderQueue()
+    {
+        Isolated.Run(() =>
+        {
+            EngineHost.SetScreen(768, 1024);
+            Play.Launch();
+            Play.Do("wait 8");
+            GameObject corner = Play.Find("ScoreCorner");
+            Assert.Equal(3.625f, corner.transform.localPosition.x, 3);
+            Assert.Null(corner.GetComponent<UIFloatingElement>());
+            Assert.Equal(3002, Play.Find("Foam").renderer.material.renderQueue);
+            StartRingsMove rings = Play.Find("StartRings").GetComponent<StartRingsMove>();
+            Assert.True(rings.ring[0].localScale.x > 0.01f);
+            Assert.True(rings.sprite[0].color.a < 0.6f);
+            Play.NoErrors();
+        });
+    }
 }

@@ -88,12 +88,12 @@ public static class Unibiller
     {
         item.receipt = "stand-in receipt for " + item.Id;
         Debug.Log("[Unibill] purchase of " + item.Id + " completed (test)");
-        Unibill.Impl.GooglePlayBillingService.RaisePurchaseConfirmed(item.Id);
         Action<PurchaseEvent> handler = onPurchaseCompleteEvent;
         if (handler != null)
         {
             handler(new PurchaseEvent(item));
         }
+        Unibill.Impl.GooglePlayBillingService.RaisePurchaseConfirmed(item.Id);
     }
 }
 
