@@ -346,6 +346,7 @@ public static class Scenes
         UIFloatingElement corner = Part<UIFloatingElement>("ScoreCorner", null, 3, 7);
         corner.side = UIFloatingElement.UIFloatSide.Right;
         corner.type = UIFloatingElement.UIFloatType.Relative;
+        Part<UIFloatingElement>("DistanceCorner", null, -3, 7).type = UIFloatingElement.UIFloatType.Proportional;
         Part<RestartBtn>("RestartBtn", null, -4, 7);
         GameObject fps = Make("HUDFPS", null, -4, 7.5f);
         fps.AddComponent<GUIText>();

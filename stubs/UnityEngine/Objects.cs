@@ -309,7 +309,7 @@ namespace UnityEngine
         /// </summary>
         public void Rotate(Vector3 eulerAngles)
         {
-            localRot = localRot * Quaternion.Euler(eulerAngles);
+            localRot = localRot * Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z);
         }
     }
 
