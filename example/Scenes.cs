@@ -138,12 +138,6 @@ public static class Scenes
         return go.AddComponent(type);
     }
 
-    static object AddComponent(this GameObject go, Type type)
-    {
-        MethodInfo add = typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type);
-        return add.Invoke(go, null);
-    }
-
     static GameObject Prefab(GameObject go)
     {
         EngineHost.KeepAsPrefab(go);
@@ -379,7 +373,7 @@ public static class Scenes
             Type kind = trapKinds[i].Key;
             GameObject prefab = Make(kind.Name, null);
             prefab.AddComponent<Animator>();
-            Component script = prefab.AddComponent(kind) as Component;
+            Component script = prefab.AddComponent(kind);
             float width = (float)kind.GetField("width").GetValue(null);
             Fill(script, width / 4);
             if (trapKinds[i].Value.Length == 0)

@@ -136,7 +136,12 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            return (T)EngineHost.AddComponent(this, typeof(T));
+            return (T)AddComponent(typeof(T));
+        }
+
+        public Component AddComponent(Type componentType)
+        {
+            return EngineHost.AddComponent(this, componentType);
         }
 
         public static GameObject Find(string name)
@@ -147,11 +152,6 @@ namespace UnityEngine
         public void SendMessage(string methodName)
         {
             EngineHost.SendMessage(this, methodName, null);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            EngineHost.SendMessage(this, methodName, new object[] { value });
         }
     }
 
@@ -179,11 +179,6 @@ namespace UnityEngine
         public T GetComponent<T>() where T : class
         {
             return owner.GetComponent<T>();
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            owner.SendMessage(methodName, value);
         }
     }
 
