@@ -339,7 +339,7 @@ public class Achievements : MonoBehaviour
                 }
             }
 
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < 4; i++)
             {
                 if (PlayerPrefs.GetInt("Distance" + i, 0) == 1)
                 {
@@ -367,6 +367,7 @@ public class Achievements : MonoBehaviour
         if (distance250 >= 25 && distance[0] == false)
         {
             distance[0] = true;
+            PlayerPrefs.SetInt("Distance0", 1);
 
             try
             {
@@ -378,6 +379,7 @@ public class Achievements : MonoBehaviour
         if (distance500 >= 25 && distance[1] == false)
         {
             distance[1] = true;
+            PlayerPrefs.SetInt("Distance1", 1);
 
             try
             {
@@ -389,6 +391,7 @@ public class Achievements : MonoBehaviour
         if (distance750 >= 25 && distance[2] == false)
         {
             distance[2] = true;
+            PlayerPrefs.SetInt("Distance2", 1);
 
             try
             {
@@ -400,6 +403,7 @@ public class Achievements : MonoBehaviour
         if (distance1000 >= 5 && distance[3] == false)
         {
             distance[3] = true;
+            PlayerPrefs.SetInt("Distance3", 1);
 
             try
             {
@@ -414,6 +418,7 @@ public class Achievements : MonoBehaviour
         {
             totalDistance[0] = true;
             progress += 1;
+            PlayerPrefs.SetInt("TotalDistance0", 1);
             GameServices.ReportAchiev(AchievID.Meters1500);
 
             try
@@ -427,6 +432,7 @@ public class Achievements : MonoBehaviour
         {
             totalDistance[1] = true;
             progress += 1;
+            PlayerPrefs.SetInt("TotalDistance1", 1);
             GameServices.ReportAchiev(AchievID.Meters3000);
 
             try
@@ -440,6 +446,7 @@ public class Achievements : MonoBehaviour
         {
             totalDistance[2] = true;
             progress += 1;
+            PlayerPrefs.SetInt("TotalDistance2", 1);
             GameServices.ReportAchiev(AchievID.Meters5000);
 
             try
@@ -453,6 +460,7 @@ public class Achievements : MonoBehaviour
         {
             totalDistance[3] = true;
             progress += 1;
+            PlayerPrefs.SetInt("TotalDistance3", 1);
             GameServices.ReportAchiev(AchievID.Meters10000);
 
             try
@@ -470,6 +478,7 @@ public class Achievements : MonoBehaviour
         {
             totalDistance[4] = true;
             progress += 1;
+            PlayerPrefs.SetInt("TotalDistance4", 1);
             GameServices.ReportAchiev(AchievID.Meters20000);
 
             try
@@ -483,6 +492,7 @@ public class Achievements : MonoBehaviour
         {
             totalDistance[5] = true;
             progress += 1;
+            PlayerPrefs.SetInt("TotalDistance5", 1);
             GameServices.ReportAchiev(AchievID.Meters50000);
 
             try

@@ -52,12 +52,13 @@ public class RuleTests
             ach.CheckDistance();
             Assert.Equal(new[] { true, false, false, true }, ach.distance);
             Assert.Equal(37, ach.progress);
+            Assert.Equal(new[] { 1, 0, 0, 1 }, new[] { 0, 1, 2, 3 }.Select(i => PlayerPrefs.GetInt("Distance" + i)));
             Play.NoErrors();
         });
     }
 
     [Fact]
-    public void TotalsUnlockEveryTierTheyReachAndGamesPlayedTiersAreSaved()
+    public void TotalsAndGamesPlayedUnlockEveryTierTheyReachAndSaveIt()
     {
         Isolated.Run(() =>
         {
@@ -70,6 +71,7 @@ public class RuleTests
             Assert.Equal(new[] { true, true, true, false, false }, ach.playXgames);
             Assert.Equal(7, ach.progress);
             Assert.Equal(new[] { 1, 1, 1, 0 }, new[] { 0, 1, 2, 3 }.Select(i => PlayerPrefs.GetInt("PlayXGames" + i)));
+            Assert.Equal(new[] { 1, 1, 1, 1, 0 }, new[] { 0, 1, 2, 3, 4 }.Select(i => PlayerPrefs.GetInt("TotalDistance" + i)));
             ach.CheckDistance();
             Assert.Equal(7, ach.progress);
             Play.NoErrors();
@@ -510,6 +512,8 @@ public class RuleTests
         {
             PlayerPrefs.SetInt("TotalScore", 1499);
             PlayerPrefs.SetInt("SessionsNumber", 4);
+            PlayerPrefs.SetInt("Distance1000", 5);
+            PlayerPrefs.SetInt("Distance3", 1);
             Play.StartRun();
             // The run ends 5 s after the release and the cow falls for 2 s more.
             Play.Do("move 0 -1", "release", "wait 8");
