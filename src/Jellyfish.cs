@@ -265,11 +265,11 @@ public class Jellyfish : MonoBehaviour
 			while(moveObject.localPosition.y < positionY)
 			{
 				moveObject.localPosition = moveObject.up * Time.deltaTime * speed + moveObject.localPosition;
-				// Speed shrinks 2.15% per step, which caps travel near speed × deltaTime / 0.0215.
-				// At 60 fps and speed 3.4 that is about 2.6 units along up, and the rise in y must
-				// fit within it.
+				// Speed shrinks 2.15% per 1/60 s, which caps travel near speed / 1.3 at any frame
+				// rate. At speed 3.4 that is about 2.6 units along up, and the rise in y must fit
+				// within it.
 				if(changeSpeed)
-					speed *= 0.9785f;
+					speed *= Mathf.Pow(0.9785f, Time.deltaTime * 60f);
 				yield return new WaitForSeconds(0.01f);
 			}
 		}
@@ -279,7 +279,7 @@ public class Jellyfish : MonoBehaviour
 			{
 				moveObject.localPosition = -moveObject.up * Time.deltaTime * speed + moveObject.localPosition;
 				if(changeSpeed)
-					speed *= 0.9785f;
+					speed *= Mathf.Pow(0.9785f, Time.deltaTime * 60f);
 				yield return new WaitForSeconds(0.01f);
 			}
 		}

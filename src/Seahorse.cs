@@ -119,7 +119,7 @@ public class Seahorse : MonoBehaviour
 	
 	IEnumerator MoveTo(Transform moveObject, float positionX, float speed, int counterNum, bool changeSpeed)
 	{
-		// Eases in and out: speed grows 2% per step before the midpoint and shrinks 3% after, and
+		// Eases in and out: speed grows 2% per 1/60 s before the midpoint and shrinks 3% after, and
 		// each step moves speed × 2 × deltaTime. At 60 fps a 2-unit hop at speed 1 reaches its
 		// midpoint after about 24 steps, with speed near 1.6.
 		float startPos = moveObject.localPosition.x;
@@ -136,14 +136,14 @@ public class Seahorse : MonoBehaviour
 					moveObject.localPosition = moveObject.right * Time.deltaTime * speed*2 + moveObject.localPosition;
 					yield return new WaitForSeconds(0.01f);
 					if(changeSpeed)
-						speed *= 1.02f;
+						speed *= Mathf.Pow(1.02f, Time.deltaTime * 60f);
 				}
 				else
 				{
 					moveObject.localPosition = moveObject.right * Time.deltaTime * speed*2 + moveObject.localPosition;
 					yield return new WaitForSeconds(0.01f);
 					if(changeSpeed)
-						speed *= 0.97f;
+						speed *= Mathf.Pow(0.97f, Time.deltaTime * 60f);
 				}
 			}
 			// Snaps to the exact target so the overshoot of the last step does not build up across
@@ -159,14 +159,14 @@ public class Seahorse : MonoBehaviour
 					moveObject.localPosition = -moveObject.right * Time.deltaTime * speed*2 + moveObject.localPosition;
 					yield return new WaitForSeconds(0.01f);
 					if(changeSpeed)
-						speed *= 1.02f;
+						speed *= Mathf.Pow(1.02f, Time.deltaTime * 60f);
 				}
 				else
 				{
 					moveObject.localPosition = -moveObject.right * Time.deltaTime * speed*2 + moveObject.localPosition;
 					yield return new WaitForSeconds(0.01f);
 					if(changeSpeed)
-						speed *= 0.97f;
+						speed *= Mathf.Pow(0.97f, Time.deltaTime * 60f);
 				}
 			}
 			moveObject.localPosition = new Vector3(positionX, moveObject.localPosition.y, moveObject.localPosition.z);

@@ -142,9 +142,8 @@ public class SpikeFish : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Speed shrinks by 0.9755 per step, so total travel is a geometric series capped near
-	/// speed·Δt/0.0245. At speed 4 and 1/60 s per step that is about 2.7 units, and a target
-	/// farther than that is never reached.
+	/// Speed shrinks by 0.9755 per 1/60 s, so total travel is capped near speed/1.49 at any frame
+	/// rate. At speed 4 that is about 2.7 units, and a target farther than that is never reached.
 	/// </summary>
 	IEnumerator MoveTo(Transform moveObject, float positionX, float positionY, float speed){
 		
@@ -164,7 +163,7 @@ public class SpikeFish : MonoBehaviour {
 						if(moveObject.localPosition.y < positionY){
 							moveObject.localPosition = moveObject.up * Time.deltaTime * speed + moveObject.localPosition;
 						}
-						speed *= 0.9755f;
+						speed *= Mathf.Pow(0.9755f, Time.deltaTime * 60f);
 						yield return new WaitForSeconds(0.01f);
 					}
 					moveObject.localPosition = new Vector3 (positionX, positionY, moveObject.localPosition.z);
@@ -177,7 +176,7 @@ public class SpikeFish : MonoBehaviour {
 						if(moveObject.localPosition.y > positionY){
 							moveObject.localPosition = -moveObject.up * Time.deltaTime * speed + moveObject.localPosition;
 						}
-						speed *= 0.9755f;
+						speed *= Mathf.Pow(0.9755f, Time.deltaTime * 60f);
 						yield return new WaitForSeconds(0.01f);
 					}
 					moveObject.localPosition = new Vector3 (positionX, positionY, moveObject.localPosition.z);
@@ -192,7 +191,7 @@ public class SpikeFish : MonoBehaviour {
 						if(moveObject.localPosition.y < positionY){
 							moveObject.localPosition = moveObject.up * Time.deltaTime * speed + moveObject.localPosition;
 						}
-						speed *= 0.9755f;
+						speed *= Mathf.Pow(0.9755f, Time.deltaTime * 60f);
 						yield return new WaitForSeconds(0.01f);
 					}
 					moveObject.localPosition = new Vector3 (positionX, positionY, moveObject.localPosition.z);
@@ -205,7 +204,7 @@ public class SpikeFish : MonoBehaviour {
 						if(moveObject.localPosition.y > positionY){
 							moveObject.localPosition = -moveObject.up * Time.deltaTime * speed + moveObject.localPosition;
 						}
-						speed *= 0.9755f;
+						speed *= Mathf.Pow(0.9755f, Time.deltaTime * 60f);
 						yield return new WaitForSeconds(0.01f);
 					}
 					moveObject.localPosition = new Vector3 (positionX, positionY, moveObject.localPosition.z);

@@ -82,8 +82,8 @@ public class Star : MonoBehaviour {
 		
 		yield return new WaitForSeconds(0.01f);
 		
-		// The loop ends on distance covered rather than x, so it finishes even while spinning
-		// turns the right axis off x. There is no final snap, so it can overshoot by one step.
+		// The loop ends on distance covered rather than x. It moves along x, whatever way the
+		// spin has turned the star. There is no final snap, so it can overshoot by one step.
 		float moved = 0;
 		if(speed == 0){
 			moveObject.localPosition = new Vector3 (positionX, moveObject.localPosition.y, moveObject.localPosition.z);
@@ -93,7 +93,7 @@ public class Star : MonoBehaviour {
 			if(positionX - moveObject.localPosition.x > 0){//to right
 				toMove = positionX - moveObject.localPosition.x;
 				while(moved < toMove){
-					moveObject.localPosition = moveObject.right * Time.deltaTime * speed*2 + moveObject.localPosition;
+					moveObject.localPosition = Vector3.right * Time.deltaTime * speed*2 + moveObject.localPosition;
 					moved += Time.deltaTime * speed * 2;
 					yield return new WaitForSeconds(0.01f);
 				}
@@ -101,7 +101,7 @@ public class Star : MonoBehaviour {
 			else {//to left
 				toMove = moveObject.localPosition.x - positionX;
 				while(moved < toMove){
-					moveObject.localPosition = -moveObject.right * Time.deltaTime * speed*2 + moveObject.localPosition;
+					moveObject.localPosition = -Vector3.right * Time.deltaTime * speed*2 + moveObject.localPosition;
 					moved += Time.deltaTime * speed * 2;
 					yield return new WaitForSeconds(0.01f);
 				}

@@ -137,7 +137,7 @@ public class JobTests
     /// <summary>
     /// The local place, turn and size of every part of a trap, and its last animation trigger.
     /// </summary>
-    static string Pose(Transform tr)
+    internal static string Pose(Transform tr)
     {
         Animator animator = tr.GetComponent<Animator>();
         return tr.localPosition + " " + tr.localRotation.z + " " + tr.localScale + " " + (animator == null ? null : animator.lastTrigger) + "|" + string.Concat(tr.Cast<Transform>().Select(Pose));

@@ -221,6 +221,35 @@ public class RuleTests
     }
 
     [Fact]
+    public void DecayingMovesArriveAtAHighFrameRateAndSpinningStarsKeepTheirTrack()
+    {
+        Isolated.Run(() =>
+        {
+            Play.Launch();
+            Play.Do("wait 8");
+            TrapsManager traps = TrapsManager.TM;
+            traps.CreateTrap(11);
+            Transform[] stars = traps.lastTrap.GetComponent<Star>().star;
+            float[] heights = stars.Select(star => star.localPosition.y).ToArray();
+            EngineHost.FrameTime = 1f / 240;
+            traps.CreateTrap(4);
+            Transform jellyfish = traps.lastTrap;
+            traps.CreateTrap(6);
+            Transform spikeFish = traps.lastTrap;
+            traps.CreateTrap(13);
+            Transform seahorse = traps.lastTrap;
+            Play.Do("wait 20");
+            string[] stalled = { JobTests.Pose(jellyfish), JobTests.Pose(spikeFish), JobTests.Pose(seahorse) };
+            Play.Do("wait 1");
+            Assert.NotEqual(stalled[0], JobTests.Pose(jellyfish));
+            Assert.NotEqual(stalled[1], JobTests.Pose(spikeFish));
+            Assert.NotEqual(stalled[2], JobTests.Pose(seahorse));
+            Assert.Equal(heights, stars.Select(star => star.localPosition.y).ToArray());
+            Play.NoErrors();
+        });
+    }
+
+    [Fact]
     public void APooledTrapLeavingTheColumnWaitsAndAnOctopusIsDestroyed()
     {
         Isolated.Run(() =>

@@ -12,9 +12,14 @@ namespace UnityEngine
     public static class EngineHost
     {
         /// <summary>
-        /// Length of one frame in seconds; the fixed step is the same.
+        /// Length of one frame in seconds; a host may shorten it to run at a higher frame rate.
         /// </summary>
-        public const float FrameTime = 0.02f;
+        public static float FrameTime = 0.02f;
+
+        /// <summary>
+        /// The fixed time step, as Unity's default.
+        /// </summary>
+        const float FixedStep = 0.02f;
 
         /// <summary>
         /// Frames that an asynchronous level load takes.
@@ -77,9 +82,9 @@ namespace UnityEngine
 
             RunStarts();
             fixedTime += Time.frameDelta;
-            while (fixedTime >= FrameTime - 1e-6)
+            while (fixedTime >= FixedStep - 1e-6)
             {
-                fixedTime -= FrameTime;
+                fixedTime -= FixedStep;
                 Broadcast("FixedUpdate");
                 FindTriggers();
             }

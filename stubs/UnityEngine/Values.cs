@@ -165,6 +165,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+        public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
     }
 
     public static class Random
