@@ -140,11 +140,11 @@ public class Swipe : MonoBehaviour {
 			
 			if (tr.position.y < 0)
 			{
-				StartCoroutine(MoveTop());
+				StartCoroutine("MoveTop");
 			}
 			else if (tr.position.y > 41.2f)
 			{
-				StartCoroutine(MoveBot());
+				StartCoroutine("MoveBot");
 			}
 		}
 		
