@@ -231,6 +231,7 @@ public class RuleTests
             traps.CreateTrap(11);
             Transform[] stars = traps.lastTrap.GetComponent<Star>().star;
             float[] heights = stars.Select(star => star.localPosition.y).ToArray();
+            // With short frames, a speed that shrinks by the step would stall each move short of its end.
             EngineHost.FrameTime = 1f / 240;
             traps.CreateTrap(4);
             Transform jellyfish = traps.lastTrap;
