@@ -88,7 +88,7 @@ public class Jellyfish : MonoBehaviour
 			{
 				pathPos[x] = path[x].localPosition;
 			}
-			savedPos = true;;
+			savedPos = true;
 		}
 		
 		if(Random.Range(0, 2) == 0)

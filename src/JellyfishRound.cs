@@ -30,7 +30,7 @@ public class JellyfishRound : MonoBehaviour
 		else
 		{
 			pos = tr.localPosition;
-			savedPos = true;;
+			savedPos = true;
 		}
 		for(int d = 0; d < bushAnim.Length; d++)
 		{

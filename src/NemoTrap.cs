@@ -48,7 +48,7 @@ public class NemoTrap : MonoBehaviour
 			{
 				pathPos[x] = path[x].localPosition;
 			}
-			savedPos = true;;
+			savedPos = true;
 		}
 		
 		for(int d = 0; d < coral.Length; d++)

@@ -42,7 +42,7 @@ public class Seahorse : MonoBehaviour
 			}
 			seahorseLStart = seahorseL.localPosition;
 			seahorseRStart = seahorseR.localPosition;
-			savedPos = true;;
+			savedPos = true;
 		}
 	
 		

@@ -52,7 +52,7 @@ public class SpikeFish : MonoBehaviour {
 		}
 		else{
 			tr.position = new Vector3 (border,tr.position.y,tr.position.z);
-			tr.localScale = new Vector3 (-1f,1,1);;
+			tr.localScale = new Vector3 (-1f,1,1);
 			StartCoroutine(MoveLeft());
 		}
 	}

@@ -192,7 +192,7 @@ public class Turtle : MonoBehaviour {
 			// Slots 4 to 7 belong to path pieces, which return to a fixed local start on their
 			// side instead of positionX.
 			if ((counterNum == 4) || (counterNum == 5)) {
-				moveObject.localPosition = new Vector3(-6.928203f, 3.999999f, 0f);;
+				moveObject.localPosition = new Vector3(-6.928203f, 3.999999f, 0f);
 			} else if ((counterNum == 6) || (counterNum == 7)) {
 				moveObject.localPosition = new Vector3(6.928204f, 3.999999f, 0f);
 			} else {
