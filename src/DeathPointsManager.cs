@@ -42,7 +42,7 @@ public class DeathPointsManager : MonoBehaviour
                 // Uses the same score-to-height mapping as AverageLine: y / 2 - 4. Parenting to
                 // the start point moves the markers with it. AddPoint keeps listX and listY the
                 // same length.
-                tr.position = new Vector3(listX[i], (float)listY[i] / 2 - 4, tr.position.z);
+                tr.position = new Vector3(listX[i], listY[i] / 2 - 4, tr.position.z);
                 tr.parent = startPoint;
             }
         }

@@ -63,7 +63,7 @@ public static class GPSAndroid
 
     public static void ReportScore(string leaderboardID, long score) 
 	{
-		pluginClass.CallStatic( "_reportScore", new object[] {leaderboardID, (long) score});
+		pluginClass.CallStatic( "_reportScore", new object[] {leaderboardID, score});
 	}
 	
 	public static void ReportAchiev(string achievID) 
@@ -71,9 +71,9 @@ public static class GPSAndroid
 		pluginClass.CallStatic( "_reportAchiev", new object[] {achievID});
 	}
 	
-	public static void IncrementtAchiev(string achievID, int numSteps) 
+	public static void IncrementAchiev(string achievID, int numSteps) 
 	{
-		pluginClass.CallStatic( "_incrementAchiev", new object[] {achievID, (int)numSteps});
+		pluginClass.CallStatic( "_incrementAchiev", new object[] {achievID, numSteps});
 	}
 
 	public static void ShowPlusOne()

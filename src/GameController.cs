@@ -101,7 +101,7 @@ public class GameController : MonoBehaviour
 		StartCoroutine(Dead());
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         // Rounds down to a 100 m bucket: 347.8 gives 300.
-        int deadScore = ((int)Mathf.FloorToInt(distance / 100)) * 100;
+        int deadScore = Mathf.FloorToInt(distance / 100) * 100;
         parameters.Add("meters_dived", "dead_" + deadScore);
         UnityAnalyticsIntegration.instance.CustomEvent("gameplay_end", parameters);
 

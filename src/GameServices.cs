@@ -127,7 +127,7 @@ public static class GameServices
     {
         if (IsPlayerAuthenticated())
         {
-            GPSAndroid.IncrementtAchiev(achievIDMap[achievID], numSteps);
+            GPSAndroid.IncrementAchiev(achievIDMap[achievID], numSteps);
         }
     }
 
@@ -135,7 +135,7 @@ public static class GameServices
     {
         if (IsPlayerAuthenticated())
         {
-            GPSAndroid.ReportScore(leaderboardIDMap[LeaderboardID.leaderboard_id], ProcessScore((int)score));
+            GPSAndroid.ReportScore(leaderboardIDMap[LeaderboardID.leaderboard_id], ProcessScore(score));
         }
     }
 

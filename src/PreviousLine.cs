@@ -27,7 +27,7 @@ public class PreviousLine : MonoBehaviour
 			// stack. Height is score/2 - 4: 250 gives 121.
 			if (previousScore > (bestScore+2) || previousScore < (bestScore-2) ) {
 				if (previousScore > (sessionsScore+1) || previousScore < (sessionsScore-1) ) {
-                tr.position = new Vector3(tr.position.x, (float)previousScore/2.0f - 4.0f, tr.position.z);
+                tr.position = new Vector3(tr.position.x, previousScore/2.0f - 4.0f, tr.position.z);
 				}
 			}
     	}

@@ -23,7 +23,7 @@ public class RecordLine : MonoBehaviour
 		// Moves only for a positive best score that is not a multiple of 100. Height is score/2 -
 		// 4: 250 gives y 121.
 		if (bestScore >0 && bestScore % 100 != 0) {
-            tr.position = new Vector3(tr.position.x, (float)bestScore / 2.0f - 4.0f, tr.position.z);
+            tr.position = new Vector3(tr.position.x, bestScore / 2.0f - 4.0f, tr.position.z);
 		}
 	}
 

@@ -21,7 +21,7 @@ public class SessionLine : MonoBehaviour
 		// Same height rule as the other lines: 250 gives 121.
 		if (sessionsScore >0 && sessionsScore % 100 != 0) {
 			if (sessionsScore > (bestScore+2) || sessionsScore < (bestScore-2) ) {
-                tr.position = new Vector3(tr.position.x, (float)sessionsScore / 2.0f - 4.0f, tr.position.z);
+                tr.position = new Vector3(tr.position.x, sessionsScore / 2.0f - 4.0f, tr.position.z);
 			}
     	}
 	}

@@ -14,7 +14,7 @@ using UnityEngine;
  	Vector3 temp = transform.localPosition;
 		if(type==UIFloatType.Relative){
 		// Left (0) maps to -1 and Right (1) to +1. Right at UIRange 0.75 moves x by +0.625.
-		float addFactor= -1 +	( ((float)(int)side)*2);
+		float addFactor= -1 +	( ((float)side)*2);
 		float localAddFactor = Device.UIRange * addFactor;
 	 	temp.x =  transform.localPosition.x + ((-designLimit* addFactor)+localAddFactor)*5;
 		}else
