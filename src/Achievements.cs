@@ -166,7 +166,7 @@ public class Achievements : MonoBehaviour
             // from aborting the rest of the check.
             try
             {
-                AchievementPopup.achpop.AddAchiev(13);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.Lefty);
             }
             catch { }
         }
@@ -180,7 +180,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(14);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.LeftyStubbornSwimmer);
             }
             catch { }
         }
@@ -219,7 +219,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(15);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.Righty);
             }
             catch { }
         }
@@ -233,7 +233,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(16);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.RightyStubbornSwimmer);
             }
             catch { }
         }
@@ -275,7 +275,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(11);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.DontMove);
             }
             catch { }
         }
@@ -289,7 +289,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(12);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.ColdBlood);
             }
             catch { }
         }
@@ -371,7 +371,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(20);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.ProSwimmer);
             }
             catch { }
         }
@@ -383,7 +383,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(21);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.EperiencedSwimmer);
             }
             catch { }
         }
@@ -395,7 +395,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(22);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.ExtremeSwimmer);
             }
             catch { }
         }
@@ -407,7 +407,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(23);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.ReachToTheEdgeOfUniverse);
             }
             catch { }
         }
@@ -423,7 +423,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(5);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.Meters1500);
             }
             catch { }
         }
@@ -437,7 +437,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(6);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.Meters3000);
             }
             catch { }
         }
@@ -451,7 +451,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(7);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.Meters5000);
             }
             catch { }
         }
@@ -465,7 +465,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(8);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.Meters10000);
             }
             catch { }
         }
@@ -483,7 +483,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(9);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.Meters20000);
             }
             catch { }
         }
@@ -497,7 +497,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(10);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.Meters50000);
             }
             catch { }
         }
@@ -513,7 +513,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(0);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.FiveGames);
             }
             catch { }
         }
@@ -527,7 +527,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(1);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.TenGames);
             }
             catch { }
         }
@@ -541,7 +541,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(2);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.TwentyGames);
             }
             catch { }
         }
@@ -555,7 +555,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(3);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.FiftyGames);
             }
             catch { }
         }
@@ -569,7 +569,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(4);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.HundredGames);
             }
             catch { }
         }
@@ -622,7 +622,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(17);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.PreciseSwimmer);
             }
             catch { }
         }
@@ -634,7 +634,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(18);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.SynchronicSwimmer);
             }
             catch { }
         }
@@ -646,7 +646,7 @@ public class Achievements : MonoBehaviour
 
             try
             {
-                AchievementPopup.achpop.AddAchiev(19);
+                AchievementPopup.achpop.AddAchiev((int)AchievID.PerfectSwimmer);
             }
             catch { }
         }
