@@ -30,7 +30,7 @@ public class UnityAnalyticsIntegration : MonoBehaviour {
 	}
 
 	public void PurchaseDone(decimal amount,string currency, string receipt){
-		UnityEngine.Cloud.Analytics.AnalyticsResult resultPayment = UnityAnalytics.Transaction("com.syrivex.and.finger_touch.iap.noads", amount, currency, receipt, null );
+		UnityAnalytics.Transaction("com.syrivex.and.finger_touch.iap.noads", amount, currency, receipt, null );
 
 	}
 
@@ -41,16 +41,16 @@ public class UnityAnalyticsIntegration : MonoBehaviour {
 	/// </summary>
 	public void CustomEvent(string eventName, Dictionary<string,object> parameters){
 		string EventString = "{";
-		foreach(KeyValuePair<string,object> sptring in parameters){
-			EventString = EventString + sptring.Key + "=" + sptring.Value.ToString() +", ";
+		foreach(KeyValuePair<string,object> parameter in parameters){
+			EventString = EventString + parameter.Key + "=" + parameter.Value.ToString() +", ";
 		}
 		EventString = EventString+"}";
-		AnalyticsResult result = UnityAnalytics.CustomEvent(eventName, parameters);
+		UnityAnalytics.CustomEvent(eventName, parameters);
 
 	}
 
 	public void CustomEvent(string eventName){
-		AnalyticsResult result = UnityAnalytics.CustomEvent(eventName,new Dictionary<string,object>());
+		UnityAnalytics.CustomEvent(eventName,new Dictionary<string,object>());
 		// Counts only gameplay_start events sent through this overload.
 		if (eventName=="gameplay_start"){
 			started++;
@@ -58,31 +58,28 @@ public class UnityAnalyticsIntegration : MonoBehaviour {
 	}
 
 	public void CustomEventAdv(string eventName,string parName, int parValue){
-		string EventString = eventName;
 		Dictionary<string,object> parameters = new Dictionary<string,object>();
 		parameters.Add(parName,parValue);
-		AnalyticsResult result = UnityAnalytics.CustomEvent(eventName, parameters);
+		UnityAnalytics.CustomEvent(eventName, parameters);
 	}
 
 	/// <summary>
 	/// Dictionary.Add throws on a repeated key, so the parameter names must differ.
 	/// </summary>
 	public void CustomEventAdv2(string eventName,string parName, int parValue, string parName2, int parValue2){
-		string EventString = eventName;
 		Dictionary<string,object> parameters = new Dictionary<string,object>();
 		parameters.Add(parName,parValue);
 		parameters.Add(parName2,parValue2);
-		AnalyticsResult result = UnityAnalytics.CustomEvent(eventName, parameters);
+		UnityAnalytics.CustomEvent(eventName, parameters);
 	}
 
 	public void CustomEventAdv3(string eventName,string parName, int parValue, string parName2, int parValue2, string parName3){
-		string EventString = eventName;
 		Dictionary<string,object> parameters = new Dictionary<string,object>();
 		parameters.Add(parName,parValue);
 		parameters.Add(parName2,parValue2);
 		// The third parameter is always sent with a null value.
 		parameters.Add(parName3,null);
-		AnalyticsResult result = UnityAnalytics.CustomEvent(eventName, parameters);
+		UnityAnalytics.CustomEvent(eventName, parameters);
 	}
 
 }
