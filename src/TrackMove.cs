@@ -8,9 +8,9 @@ public class TrackMove : MonoBehaviour {
 	
 	
 	private bool moveToTop;
-	private float X;
-	private float Z;
-	private int tempI;
+	private float trackX;
+	private float trackZ;
+	private int recycledIndex;
 	
 	/// <summary>
 	/// Starting at 2 makes the first texture change come after 3 recycles. After that it changes
@@ -37,13 +37,13 @@ public class TrackMove : MonoBehaviour {
 	
 	private Transform startPoint;
 	
-	private Material[] frontOffset = new Material[2];
+	private Material[] frontMat = new Material[2];
 	
-	private Material[] back1Offset = new Material[2];
+	private Material[] back1Mat = new Material[2];
 	
-	private Material[] back2Offset = new Material[2];
+	private Material[] back2Mat = new Material[2];
 	
-	private Material[] back3Offset = new Material[2];
+	private Material[] back3Mat = new Material[2];
 	
 	
 	private Material patternMat;
@@ -60,19 +60,19 @@ public class TrackMove : MonoBehaviour {
 		trackBot = track[0];
 		startPoint = GameController.GC.startPoint;
 		
-		X = track[0].position.x;
-		Z = track[0].position.z;
+		trackX = track[0].position.x;
+		trackZ = track[0].position.z;
 		
 		currentTexture = texture[0];
 		
-		for (int i = 0; i < frontOffset.Length; i++)
+		for (int i = 0; i < frontMat.Length; i++)
 		{
 			// Reading renderer.material gives each object its own material instance, so offset
 			// changes don't reach other renderers that share the material.
-			frontOffset[i] = frontEdge[i].renderer.material;
-			back1Offset[i] = back1Edge[i].renderer.material;
-			back2Offset[i] = back2Edge[i].renderer.material;
-			back3Offset[i] = back3Edge[i].renderer.material;
+			frontMat[i] = frontEdge[i].renderer.material;
+			back1Mat[i] = back1Edge[i].renderer.material;
+			back2Mat[i] = back2Edge[i].renderer.material;
+			back3Mat[i] = back3Edge[i].renderer.material;
 		}
 		
 		patternMat = patternMove.renderer.material;
@@ -96,7 +96,7 @@ public class TrackMove : MonoBehaviour {
 				if (track[i].position.y < -10)
 				{
 					moveToTop = true;
-					tempI = i;
+					recycledIndex = i;
 				}
 				
 				if (i == track.Length - 1)
@@ -107,10 +107,10 @@ public class TrackMove : MonoBehaviour {
 	
 						// The recycled tile is placed 10 units above the current top tile, then
 						// becomes the new top.
-						track[tempI].position = new Vector3(X, trackTop.localPosition.y + 10, Z);
+						track[recycledIndex].position = new Vector3(trackX, trackTop.localPosition.y + 10, trackZ);
 						trackBot = trackMid;
 						trackMid = trackTop;
-						trackTop = track[tempI];
+						trackTop = track[recycledIndex];
 						
 						counter++;
 						if (counter > 4)
@@ -125,53 +125,53 @@ public class TrackMove : MonoBehaviour {
 							currentTexture = texture[currentTextureNum];
 						}
 						
-						track[tempI].renderer.material.mainTexture = currentTexture;
+						track[recycledIndex].renderer.material.mainTexture = currentTexture;
  					}
 				}
 			}
 			
-			Vector2 Offset1 = frontOffset[0].mainTextureOffset;
+			Vector2 frontOffset = frontMat[0].mainTextureOffset;
 			
-			Vector2 Offset2 = back1Offset[0].mainTextureOffset;
+			Vector2 back1Offset = back1Mat[0].mainTextureOffset;
 			
-			Vector2 Offset3 = patternMat.mainTextureOffset;
+			Vector2 patternOffset = patternMat.mainTextureOffset;
 			
-			Vector2 Offset4 = back2Offset[0].mainTextureOffset;
+			Vector2 back2Offset = back2Mat[0].mainTextureOffset;
 			
-			Vector2 Offset5 = back3Offset[0].mainTextureOffset;
+			Vector2 back3Offset = back3Mat[0].mainTextureOffset;
 			 
 			// Each layer's offset scrolls at speed divided by 10, 20, 14, 30 or 40, and a larger
 			// divisor means a slower layer. For example, with speed 5 and deltaTime 0.02 the front
 			// layer moves 0.01 per frame and the last back layer moves 0.0025.
-			Offset1.y += GameController.GC.speed * (Time.deltaTime/10);
+			frontOffset.y += GameController.GC.speed * (Time.deltaTime/10);
 			// Wrapping with % 1 keeps the offset between 0 and 1 so it never grows large.
-			Offset1.y = Offset1.y % 1;
+			frontOffset.y = frontOffset.y % 1;
 
-			Offset2.y += GameController.GC.speed * (Time.deltaTime/20);
-			Offset2.y = Offset2.y % 1;
+			back1Offset.y += GameController.GC.speed * (Time.deltaTime/20);
+			back1Offset.y = back1Offset.y % 1;
 			
-			Offset3.y += GameController.GC.speed * (Time.deltaTime/14);
-			Offset3.y = Offset3.y % 1;
+			patternOffset.y += GameController.GC.speed * (Time.deltaTime/14);
+			patternOffset.y = patternOffset.y % 1;
 			
-			Offset4.y += GameController.GC.speed * (Time.deltaTime/30);
-			Offset4.y = Offset4.y % 1;
+			back2Offset.y += GameController.GC.speed * (Time.deltaTime/30);
+			back2Offset.y = back2Offset.y % 1;
 			
-			Offset5.y += GameController.GC.speed * (Time.deltaTime/40);
-			Offset5.y = Offset5.y % 1;
+			back3Offset.y += GameController.GC.speed * (Time.deltaTime/40);
+			back3Offset.y = back3Offset.y % 1;
 			
-			frontOffset[0].mainTextureOffset = Offset1;
-			back1Offset[0].mainTextureOffset = Offset2;
+			frontMat[0].mainTextureOffset = frontOffset;
+			back1Mat[0].mainTextureOffset = back1Offset;
 			
-			frontOffset[1].mainTextureOffset = Offset1;
-			back1Offset[1].mainTextureOffset = Offset2;
+			frontMat[1].mainTextureOffset = frontOffset;
+			back1Mat[1].mainTextureOffset = back1Offset;
 			
-			patternMat.mainTextureOffset = Offset3;
+			patternMat.mainTextureOffset = patternOffset;
 			
-			back2Offset[0].mainTextureOffset = Offset4;
-			back2Offset[1].mainTextureOffset = Offset4;
+			back2Mat[0].mainTextureOffset = back2Offset;
+			back2Mat[1].mainTextureOffset = back2Offset;
 			
-			back3Offset[0].mainTextureOffset = Offset5;
-			back3Offset[1].mainTextureOffset = Offset5;
+			back3Mat[0].mainTextureOffset = back3Offset;
+			back3Mat[1].mainTextureOffset = back3Offset;
 			
 			// Acceleration is added once per frame, not per second, so how fast the speed rises
 			// depends on frame rate.
