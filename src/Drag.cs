@@ -17,7 +17,7 @@ public class Drag : MonoBehaviour
     Vector3 touchVec;
     Vector2 touchVec2;
     Transform tr;
-    Transform GCtr;
+    Transform startPoint;
     int counter;
     bool move;
     bool canMove;
@@ -39,7 +39,7 @@ public class Drag : MonoBehaviour
         achievements = Achievements.ach;
         startZ = transform.localPosition.z;
         tr = this.transform;
-        GCtr = GameController.GC.startPoint;
+        startPoint = GameController.GC.startPoint;
         // With a single touch, Input.mousePosition tracks one finger only.
         Input.multiTouchEnabled = false;
         bubbleParticleSystem = bubbleParticlePlayer.particleSystem;
@@ -95,9 +95,9 @@ public class Drag : MonoBehaviour
             bubbleParticleSystem.startSpeed = GameController.GC.speed / 2;
             // Distance is twice the height above the start point and only ever increases: 12.5
             // units gives 25. The record sound plays once, and only if a best score exists.
-            if ((tr.position.y - GCtr.position.y) * 2 > GameController.GC.distance)
+            if ((tr.position.y - startPoint.position.y) * 2 > GameController.GC.distance)
             {
-                distance = (tr.position.y - GCtr.position.y) * 2;
+                distance = (tr.position.y - startPoint.position.y) * 2;
                 GameController.GC.distance = distance;
                 if ((int)distance > bestScore && counter == 0 && bestScore > 0)
                 {
@@ -242,13 +242,13 @@ public class Drag : MonoBehaviour
                     bubbleParticleChoke.SetActive(true);
                     // Takes the cause name from the collider's parent, or from the grandparent
                     // unless the grandparent is the start point. The parent must exist.
-                    Transform tr = other.gameObject.transform.parent;
-                    if (tr.parent.name != "StartPoint")
-                        tr = tr.parent;
-                    string tempName = tr.name;
-                    if (tempName == "Octopus(Clone)")
-                        tempName = "Octopus";
-                    GameController.GC.killedByStr = tempName;
+                    Transform trap = other.gameObject.transform.parent;
+                    if (trap.parent.name != "StartPoint")
+                        trap = trap.parent;
+                    string killedBy = trap.name;
+                    if (killedBy == "Octopus(Clone)")
+                        killedBy = "Octopus";
+                    GameController.GC.killedByStr = killedBy;
                     // GameOver runs while canMove is still true.
                     GameController.GC.GameOver();
                     GameController.GC.canMove = false;
