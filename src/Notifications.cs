@@ -48,11 +48,11 @@ public static class Notifications
 
 	static DateTime NearestDay(DayOfWeek dayOfWeek, int hour)
 	{
-		DateTime cst = DateTime.Now;
+		DateTime now = DateTime.Now;
 		// Days ahead, 0 to 6; the +7 keeps it non-negative, since C# % keeps the dividend's sign.
 		// Friday (5) from Sunday (0) gives 5.
-		int offsetDays = ((int)dayOfWeek - (int)cst.DayOfWeek + 7) % 7;
-		DateTime nextDay = cst.AddDays(offsetDays);
+		int offsetDays = ((int)dayOfWeek - (int)now.DayOfWeek + 7) % 7;
+		DateTime nextDay = now.AddDays(offsetDays);
 		return new DateTime(nextDay.Year, nextDay.Month, nextDay.Day, hour, 0, 0, 0, nextDay.Kind);
 	}
 }
